@@ -18,10 +18,10 @@ namespace symeRel.Core
 
         public ConfigurationValue GetValue(string key)
         {
-            // Prefix match, case-insensitive: key "Port" also matches a line "PortName x". First
-            // matching line wins; no match yields null.
+            // The key, case-insensitive, then whitespace or the line's end: key "Port" does not match
+            // a line "PortName x". First matching line wins; no match yields null.
             var valueString = _lines
-                .FirstOrDefault(line => line.StartsWith(key, StringComparison.OrdinalIgnoreCase))?
+                .FirstOrDefault(line => line.StartsWith(key, StringComparison.OrdinalIgnoreCase) && (line.Length == key.Length || char.IsWhiteSpace(line[key.Length])))?
                 .Substring(key.Length)
                 .Trim();
 
