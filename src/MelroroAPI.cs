@@ -39,6 +39,7 @@ namespace symeRel.Core
         public void LogSerialInput(LogSerialInputCommand command)
         {
             var data = JsonConvert.SerializeObject(command);
+            this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
             this._postClient.UploadString($"v1/cabinet-state/commands/log-serial-input", data);
         }
 
@@ -56,12 +57,14 @@ namespace symeRel.Core
         public void ResetOutputState(ResetOutputStateCommand command)
         {
             var data = JsonConvert.SerializeObject(command);
+            this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
             this._postClient.UploadString($"v1/cabinet-state/commands/reset-output-state", data);
         }
 
         public void SyncInputState(SyncInputStateCommand command)
         {
             var data = JsonConvert.SerializeObject(command);
+            this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
             this._postClient.UploadString($"v1/cabinet-state/commands/sync-input-state", data);
         }
     }
