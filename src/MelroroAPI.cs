@@ -40,7 +40,7 @@ namespace symeRel.Core
         {
             var data = JsonConvert.SerializeObject(command);
             this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
-            this._postClient.UploadString($"v1/cabinet-state/commands/log-serial-input", data);
+            this._postClient.UploadString("v1/cabinet-state/commands/log-serial-input", data);
         }
 
         /// <summary>
@@ -58,14 +58,14 @@ namespace symeRel.Core
         {
             var data = JsonConvert.SerializeObject(command);
             this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
-            this._postClient.UploadString($"v1/cabinet-state/commands/reset-output-state", data);
+            this._postClient.UploadString("v1/cabinet-state/commands/reset-output-state", data);
         }
 
         public void SyncInputState(SyncInputStateCommand command)
         {
             var data = JsonConvert.SerializeObject(command);
             this._postClient.Headers[HttpRequestHeader.ContentType] = "application/json";
-            this._postClient.UploadString($"v1/cabinet-state/commands/sync-input-state", data);
+            this._postClient.UploadString("v1/cabinet-state/commands/sync-input-state", data);
         }
     }
 }
